@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace ZENDARIX
+{
+    /// <summary>
+    /// Marks a site that an area card can be placed on.
+    /// </summary>
+    public class PlatsVisual : MonoBehaviour
+    {
+    }
+
+}

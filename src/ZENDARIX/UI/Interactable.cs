@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace ZENDARIX.UI
+{
+    /// <summary>
+    /// Pointer-driven drag that follows the mouse every frame while the button is held.
+    /// </summary>
+    public class Interactable : EventTrigger
+    {
+        Camera cam;
+        bool isDragging = false;
+        public IClickable owner;
+        public Vector2 oldPosition;
+
+        private void Awake()
+        {
+            cam = Camera.main;
+        }
+
+        private void Update()
+        {
+            if(isDragging == true)
+            {
+                Drag();
+            }
+        }
+
+        void Drag()
+        {
+            transform.position =  new Vector2(Input.mousePosition.x, Input.mousePosition.y); ;
+        }
+
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            // owner must be set before the first press, or this throws.
+            if (owner.CanDrag())
+            {
+                Debug.Log("Started dragging");
+                isDragging = true;
+            }  
+        }
+
+        public override void OnPointerUp(PointerEventData eventData)
+        {
+            if(isDragging == true)
+            {
+                Debug.Log("Ended dragging");
+            }            
+            // Always cleared so a release without a drag leaves the state consistent.
+            isDragging = false;
+        }
+    }
+}
