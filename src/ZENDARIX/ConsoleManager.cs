@@ -1,7 +1,6 @@
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UIElements;
 using ZENDARIX.Logic;
 using ZENDARIX.Logic.Rules;
 
