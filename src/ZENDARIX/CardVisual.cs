@@ -13,7 +13,7 @@ namespace ZENDARIX
     /// Card shown on the table; dragging is allowed only from the hand, and right-click opens a
     /// preview only when the front is visible.
     /// </summary>
-    public class CardVisual : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDragHandler, IPointerDownHandler
+    public class CardVisual : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDragHandler, IPointerDownHandler, ZENDARIX.UI.IClickable
     {
         float draggingSizeEnhancement = 1.2f;
         bool isDragging = false;
@@ -99,6 +99,7 @@ namespace ZENDARIX
 
             // Card Base
             BaseClassText.text = card.Base_Class.ToString();
+            SetAttributesPanel(card.Base_Class);
             // Shows only the first subclass; an asset with an empty Subclasses list throws here.
             SubclassText.text = card.Subclasses[0].name;
 
@@ -154,6 +155,11 @@ namespace ZENDARIX
             {
                 return false;
             }
+        }
+
+        public bool CanDrag()
+        {
+            return isDragable();
         }
 
         public void OnPointerDown(PointerEventData eventData)

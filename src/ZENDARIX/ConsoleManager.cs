@@ -46,6 +46,7 @@ namespace ZENDARIX
         private void MakeEntry(string code)
         {
 			code = code.Trim();
+			PostEntry(code);
         }
 
         public void PostEntry(string message)

@@ -16,6 +16,7 @@ namespace ZENDARIX.UI
         private void Awake()
         {
             cam = Camera.main;
+            owner = GetComponent<IClickable>();
         }
 
         private void Update()
@@ -33,7 +34,7 @@ namespace ZENDARIX.UI
 
         public override void OnPointerDown(PointerEventData eventData)
         {
-            // owner must be set before the first press, or this throws.
+            // owner is the IClickable on this object, taken in Awake.
             if (owner.CanDrag())
             {
                 Debug.Log("Started dragging");

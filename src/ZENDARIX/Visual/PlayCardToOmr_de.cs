@@ -63,6 +63,7 @@ namespace ZENDARIX.Visual
             card.transform.localScale = Vector3.one;
             card.transform.localRotation = Quaternion.identity;
             this.card.gameObject.GetComponent<Canvas>().overrideSorting = false;
+            card.place = CardVisual.Placement.Table;
             // The hand is respaced once the card has left its slot, which hides that slot.
             hand.UpdateHand();
 

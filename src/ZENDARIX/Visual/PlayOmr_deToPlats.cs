@@ -56,6 +56,7 @@ namespace ZENDARIX.Visual
             card.transform.localScale = Vector3.one;
             card.transform.localRotation = Quaternion.identity;
             this.card.gameObject.GetComponent<Canvas>().overrideSorting = false;
+            card.place = CardVisual.Placement.Table;
             hand.UpdateHand();
 
             Finish();
