@@ -73,6 +73,7 @@ namespace ZENDARIX.Logic
                 cards.Remove(card);
             } while (cards.Count > 0);
             foreach (CardAsset c in newCards) { cards.Add(c); }
+            newCards.Clear();
         }
     }
 }
