@@ -27,7 +27,7 @@ namespace ExitGames.Client.Photon
         public object CustomData;
     }
 
-    public enum DeliveryMode { Unreliable, Reliable }
+    public enum DeliveryMode { Reliable }
 
     public struct SendOptions
     {
@@ -101,9 +101,9 @@ namespace Photon.Realtime
         public ReceiverGroup Receivers;
     }
 
-    public enum ReceiverGroup { Others, All, MasterClient }
+    public enum ReceiverGroup { All, MasterClient }
 
-    public enum EventCaching { DoNotCache, AddToRoomCache }
+    public enum EventCaching { AddToRoomCache }
 
     public enum ClientState { PeerCreated, ConnectingToMasterServer, ConnectedToMasterServer, Joined, Disconnected }
 

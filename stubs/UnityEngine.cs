@@ -23,7 +23,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => o is Object other ? this == other : o == null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static void Destroy(Object o)
         {
@@ -96,8 +95,6 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-
         public T GetComponentInChildren<T>()
         {
             if (!gameObject.activeInHierarchy) return default;
@@ -196,7 +193,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => "(" + x + ", " + y + ")";
     }
 
     public struct Vector3
@@ -213,7 +209,6 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public override bool Equals(object o) => o is Vector3 v && v == this;
         public override int GetHashCode() => (x, y, z).GetHashCode();
-        public override string ToString() => "(" + x + ", " + y + ", " + z + ")";
     }
 
     /// <summary>Holds Euler angles only.</summary>
@@ -360,7 +355,6 @@ namespace UnityEngine
         internal static readonly List<Transform> roots = new List<Transform>();
         internal static readonly List<Object> toDestroy = new List<Object>();
         internal static bool loading;
-        public static int frameCount;
 
         internal static IEnumerable<GameObject> AllObjects()
         {
@@ -393,7 +387,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { LogException(e.InnerException); }
         }
 
-        public static void LogException(Exception e) => Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+        internal static void LogException(Exception e) => Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 
         internal static void WakeComponent(Component c)
         {
@@ -464,7 +458,6 @@ namespace UnityEngine
         /// <summary>One frame: Starts, Updates, Photon's dispatch and net tick, tweens, deferred Destroys, a pending scene load.</summary>
         public static void RunFrame()
         {
-            frameCount++;
             Input.down.Clear();
             Input.down.UnionWith(Input.pressed);
             Input.pressed.Clear();
@@ -639,7 +632,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public enum InputButton { Left, Right, Middle }
+        public enum InputButton { Left, Right }
         public Vector2 position;
         public InputButton button;
         public PointerEventData(EventSystem eventSystem) { }

@@ -126,11 +126,11 @@ public class GameTests : GameTest
         Assert.True(building.AttributePanelByggnad.activeSelf);
         Assert.False(building.AttributePanelOmråde.activeSelf);
 
-        Drag(hyreshus, PlatsID("Plats_C"));
+        Drag(hyreshus, lekplats);
         Assert.Same(area.slots[1], Visual(hyreshus).transform.parent);
         Assert.Equal("1", area.Omr_TomterText.text);
 
-        Drag(fabrik, lekplats);
+        Drag(fabrik, PlatsID("Plats_C"));
         Assert.Equal(Card.State.Hand, UniqueIDFactory.GetCard(fabrik).state);
         Assert.Equal(2, UniqueIDFactory.GetCard(centrum).cardsAttatched.Count);
     }
