@@ -229,6 +229,8 @@ public class GameTests : GameTest
         CardVisual card = Visual(99);
         Assert.Equal("Table", card.transform.parent.gameObject.name);
         Assert.Equal("Skogsbacken", card.TitleText.text);
+        Assert.True(card.isVisible);
+        Assert.True(card.CardFront.activeSelf);
     }
 
     [Fact]

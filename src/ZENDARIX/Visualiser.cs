@@ -38,7 +38,7 @@ public class Visualiser : MonoBehaviour
 
         CardVisual cVis = cardViz.GetComponent<CardVisual>();
         cVis.isVisible = true;
-        cVis.VisualiseCardAsset(asset, false);
+        cVis.VisualiseCardAsset(asset, true);
     }
 
     #region Request-methodes
