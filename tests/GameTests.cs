@@ -231,6 +231,9 @@ public class GameTests : GameTest
         Assert.Equal("Skogsbacken", card.TitleText.text);
         Assert.True(card.isVisible);
         Assert.True(card.CardFront.activeSelf);
+
+        Drag(99, PlatsID("Plats_C"));
+        Assert.Equal(new Vector3(0.15f, 0.15f, 1), card.transform.localScale);
     }
 
     [Fact]

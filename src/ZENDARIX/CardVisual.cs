@@ -198,7 +198,7 @@ namespace ZENDARIX
         public void OnEndDrag(PointerEventData eventData)
         {
             // Any left-button end runs this block, even if the drag never started, so the card is
-            // still reset and snapped back.
+            // still snapped back; its scale is restored only after a drag that started.
             if (eventData.button == PointerEventData.InputButton.Left)
             { 
                 GetComponent<Canvas>().overrideSorting = false;
@@ -220,7 +220,7 @@ namespace ZENDARIX
                     }
                 }
 
-                gameObject.transform.localScale = originalScale;
+                if (isDragging) gameObject.transform.localScale = originalScale;
                 // Snaps the card back to the centre of its parent slot.
                 gameObject.transform.localPosition = Vector3.zero;
                 originalScale = Vector3.one;
