@@ -225,6 +225,9 @@ namespace Photon.Pun
             Callback(t => t.OnPlayerLeftRoom(player));
         }
 
+        /// <summary>Loads the scene here; the room's other players, who have no client here, load nothing.</summary>
+        public static void LoadLevel(string levelName) => UnityEngine.SceneManagement.SceneManager.LoadScene(levelName);
+
         /// <summary>Goes, on the next dispatch, to the callback targets when its receivers include the local client.</summary>
         public static bool RaiseEvent(byte eventCode, object eventContent, RaiseEventOptions raiseEventOptions, SendOptions sendOptions)
         {

@@ -220,7 +220,7 @@ namespace ZENDARIX
 				p.SetCustomProperties(properties);
             }
 
-			SceneManager.LoadScene("CardGameScene");
+			PhotonNetwork.LoadLevel("CardGameScene");
 		}
 
 		public void OnBytNamnButtonClicked(){
