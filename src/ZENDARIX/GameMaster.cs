@@ -175,7 +175,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
 
         object[] parameters = new object[] { success, int0, int1, string0 };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
-        SendOptions sendOptions = new SendOptions { Reliability = false };
+        SendOptions sendOptions = new SendOptions { Reliability = true };
 
         PhotonNetwork.RaiseEvent((byte)KOMMUN_CONST.RaiseEventCodes.VisualizeDrawCard, parameters, options, sendOptions);
     }
@@ -187,7 +187,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
 
         object[] parameters = new object[] { success, actorDrawing };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
-        SendOptions sendOptions = new SendOptions { Reliability = false };
+        SendOptions sendOptions = new SendOptions { Reliability = true };
 
         PhotonNetwork.RaiseEvent((byte)KOMMUN_CONST.RaiseEventCodes.VisualizeDrawCard, parameters, options, sendOptions);
     }
@@ -196,7 +196,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
     {
         object[] parameters = new object[] { actorStarting, turnNr };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
-        SendOptions sendOptions = new SendOptions { Reliability = false };
+        SendOptions sendOptions = new SendOptions { Reliability = true };
 
         PhotonNetwork.RaiseEvent((byte)KOMMUN_CONST.RaiseEventCodes.VisualizeStartTurn, parameters, options, sendOptions);
     }
@@ -209,7 +209,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
     {
         object[] parameters = new object[] { ownerActorNr, platsName, plUniqueID };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
-        SendOptions sendOptions = new SendOptions { Reliability = false };
+        SendOptions sendOptions = new SendOptions { Reliability = true };
 
         PhotonNetwork.RaiseEvent((byte)KOMMUN_CONST.RaiseEventCodes.SendPlatsID, parameters, options, sendOptions);
     }
@@ -218,7 +218,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
     {
         object[] parameters = new object[] { cardID, targetID };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
-        SendOptions sendOptions = new SendOptions { Reliability = false };
+        SendOptions sendOptions = new SendOptions { Reliability = true };
 
         PhotonNetwork.RaiseEvent((byte)KOMMUN_CONST.RaiseEventCodes.VisualizePlayOmrådeToPlats, parameters, options, sendOptions);
     }
@@ -227,7 +227,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
     {
         object[] parameters = new object[] { cardID, targetID };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
-        SendOptions sendOptions = new SendOptions { Reliability = false };
+        SendOptions sendOptions = new SendOptions { Reliability = true };
 
         PhotonNetwork.RaiseEvent((byte)KOMMUN_CONST.RaiseEventCodes.VisualizePlayCardToOmråde, parameters, options, sendOptions);
     }
@@ -238,7 +238,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
 
         object[] parameters = new object[] { id, attribute, amount };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
-        SendOptions sendOptions = new SendOptions { Reliability = false };
+        SendOptions sendOptions = new SendOptions { Reliability = true };
 
         PhotonNetwork.RaiseEvent((byte)KOMMUN_CONST.RaiseEventCodes.VisualizeSetAttribute, parameters, options, sendOptions);
     }
@@ -249,7 +249,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
 
         object[] parameters = new object[] { kommunID, attribute, amount };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
-        SendOptions sendOptions = new SendOptions { Reliability = false };
+        SendOptions sendOptions = new SendOptions { Reliability = true };
 
         PhotonNetwork.RaiseEvent((byte)KOMMUN_CONST.RaiseEventCodes.VisualizeSetStat, parameters, options, sendOptions);
 
@@ -261,7 +261,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
 
         object[] parameters = new object[] { cardID, statName, targetValue };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
-        SendOptions sendOptions = new SendOptions { Reliability = false };
+        SendOptions sendOptions = new SendOptions { Reliability = true };
 
         PhotonNetwork.RaiseEvent((byte)KOMMUN_CONST.RaiseEventCodes.VisualizeAddCounter, parameters, options, sendOptions);
     }
@@ -270,7 +270,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
     {
         object[] parameters = new object[] { message };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
-        SendOptions sendOptions = new SendOptions { Reliability = false };
+        SendOptions sendOptions = new SendOptions { Reliability = true };
 
         PhotonNetwork.RaiseEvent((byte)KOMMUN_CONST.RaiseEventCodes.PostInConsole, parameters, options, sendOptions);
     }
