@@ -131,6 +131,8 @@ public class GameTests : GameTest
         Assert.Equal("1", area.Omr_TomterText.text);
 
         Drag(fabrik, PlatsID("Plats_C"));
+        // Each drop also names the dragged card itself as a target; a card in the hand lies in no area.
+        GameMaster.instance.OnEvent(new EventData { Code = (byte)KOMMUN_CONST.RaiseEventCodes.RequestEndDrag, Sender = 1, CustomData = new object[] { 1, fabrik, fabrik } });
         Assert.Equal(Card.State.Hand, UniqueIDFactory.GetCard(fabrik).state);
         Assert.Equal(2, UniqueIDFactory.GetCard(centrum).cardsAttatched.Count);
     }

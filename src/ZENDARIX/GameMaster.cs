@@ -134,7 +134,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
                 Card target = UniqueIDFactory.GetCard(targetID);                
                 if (target == null) // Om målet inte är ett kort så är det istället en plats. 
                 {
-                    target = UniqueIDFactory.GetPlats(targetID).OmrådeHere;
+                    target = UniqueIDFactory.GetPlats(targetID)?.OmrådeHere;
                 }
 
                 if (target != null)
@@ -146,7 +146,7 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
                         target = target.cardAttatchedTo;
                     }
                     // OM målet är Område
-                    if (target.BaseClass.GetType() == typeof(Område))
+                    if (target?.BaseClass.GetType() == typeof(Område))
                     {
                         if (kommun.CanIPlayCardOnOmråde(dragging, target))
                         {
