@@ -108,6 +108,13 @@ public class GameTests : GameTest
         Assert.Equal(Card.State.Hand, UniqueIDFactory.GetCard(skogsbacken).state);
         Assert.Equal(CardVisual.Placement.Hand, Visual(skogsbacken).place);
         Assert.Null(Me.allaPlatser[1].OmrådeHere);
+
+        Kommun bob = GameMaster.instance.logic.AllKommuner[2];
+        bob.deck.cards.Insert(0, CardAsset.CardNameDatabase["Centrum"]);
+        Run("click KommunBot OnEndTurnButtonClicked", "wait 5");
+        Drag(bob.hand.cards.Single().UniqueID, PlatsID("Plats_N"));
+        Assert.Null(Me.allaPlatser[1].OmrådeHere);
+        Assert.Equal(Card.State.Hand, bob.hand.cards.Single().state);
     }
 
     [Fact]

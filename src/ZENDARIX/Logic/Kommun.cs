@@ -87,12 +87,12 @@ namespace ZENDARIX.Logic
         }
 
         /// <summary>
-        /// Card must come from the hand, onto an empty site owned by this kommun.
+        /// Card must come from this kommun's hand, onto an empty site owned by this kommun.
         /// </summary>
         public bool CanIPlayCardOnPlats(Card cardPlayed, Plats platsTarget)
         {
 
-            if (cardPlayed.state != Card.State.Hand)
+            if (cardPlayed.state != Card.State.Hand || cardPlayed.OwnerActorNr != ActorNr)
             {
                 return false;
             }
@@ -112,7 +112,7 @@ namespace ZENDARIX.Logic
 
         public bool CanIPlayCardOnOmråde(Card cardPlayed, Card targetOmråde)
         {
-            if (cardPlayed.state != Card.State.Hand)
+            if (cardPlayed.state != Card.State.Hand || cardPlayed.OwnerActorNr != ActorNr)
             {
                 return false;
             }
