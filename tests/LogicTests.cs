@@ -89,7 +89,7 @@ public class LogicTests : GameTest
         Assert.Same(plats, UniqueIDFactory.GetPlats(2));
         Assert.Null(UniqueIDFactory.GetCard(2));
         Assert.Null(UniqueIDFactory.GetPlats(1));
-        Assert.Throws<KeyNotFoundException>(() => UniqueIDFactory.GetCard(3));
+        Assert.Null(UniqueIDFactory.GetCard(3));
 
         UniqueIDHolder first = new GameObject("A").AddComponent<UniqueIDHolder>(), second = new GameObject("B").AddComponent<UniqueIDHolder>();
         first.AssignID(7);

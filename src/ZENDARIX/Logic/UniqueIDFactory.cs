@@ -30,12 +30,11 @@ namespace ZENDARIX.Logic
 
 
         /// <summary>
-        /// The type must match exactly, so the other kind returns null. An unknown id throws
-        /// KeyNotFoundException.
+        /// The type must match exactly, so the other kind returns null, as does an unknown id.
         /// </summary>
         public static Card GetCard(int id)
         {
-            if(allUniqueObjects[id].GetType() == typeof(Card))
+            if(allUniqueObjects.ContainsKey(id) && allUniqueObjects[id].GetType() == typeof(Card))
             {
                 return allUniqueObjects[id] as Card;
             }
@@ -44,7 +43,7 @@ namespace ZENDARIX.Logic
 
         public static Plats GetPlats(int id)
         {
-            if (allUniqueObjects[id].GetType() == typeof(Plats))
+            if (allUniqueObjects.ContainsKey(id) && allUniqueObjects[id].GetType() == typeof(Plats))
             {
                 return allUniqueObjects[id] as Plats;
             }
