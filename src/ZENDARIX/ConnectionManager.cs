@@ -124,7 +124,7 @@ namespace ZENDARIX
 		}
 
 		//when another player leaves you refresh the room
-		public override void OnPlayerLeftRoom(Player ótherPlayer)
+		public override void OnPlayerLeftRoom(Player otherPlayer)
 		{
 			RefreshRoom();
 		}

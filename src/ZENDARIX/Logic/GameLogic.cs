@@ -64,9 +64,9 @@ namespace ZENDARIX.Logic
             Plats plats4 = new Plats(Plats.PlatsNamn.W, k);
             plats4.uniqueID = UniqueIDFactory.AssignID(plats4);
             k.allaPlatser.Add(plats4);
-            Plats plats56 = new Plats(Plats.PlatsNamn.C, k);
-            plats56.uniqueID = UniqueIDFactory.AssignID(plats56);
-            k.allaPlatser.Add(plats56);
+            Plats plats5 = new Plats(Plats.PlatsNamn.C, k);
+            plats5.uniqueID = UniqueIDFactory.AssignID(plats5);
+            k.allaPlatser.Add(plats5);
             Plats plats6 = new Plats(Plats.PlatsNamn.E, k);
             plats6.uniqueID = UniqueIDFactory.AssignID(plats6);
             k.allaPlatser.Add(plats6);
@@ -88,13 +88,13 @@ namespace ZENDARIX.Logic
 
             //Assignar vilka platser som är angränsande för platsen
             plats1.AddAngränsande(new Plats[] { plats2, plats4 });
-            plats2.AddAngränsande(new Plats[] { plats1, plats3, plats56 });
+            plats2.AddAngränsande(new Plats[] { plats1, plats3, plats5 });
             plats3.AddAngränsande(new Plats[] { plats2, plats6 });
-            plats4.AddAngränsande(new Plats[] { plats1, plats56, plats7, plats10 });
-            plats56.AddAngränsande(new Plats[] { plats2, plats4, plats6, plats8 });
-            plats6.AddAngränsande(new Plats[] { plats3, plats56, plats9, plats11 });
+            plats4.AddAngränsande(new Plats[] { plats1, plats5, plats7, plats10 });
+            plats5.AddAngränsande(new Plats[] { plats2, plats4, plats6, plats8 });
+            plats6.AddAngränsande(new Plats[] { plats3, plats5, plats9, plats11 });
             plats7.AddAngränsande(new Plats[] { plats4, plats8 });
-            plats8.AddAngränsande(new Plats[] { plats7, plats9, plats56 });
+            plats8.AddAngränsande(new Plats[] { plats7, plats9, plats5 });
             plats9.AddAngränsande(new Plats[] { plats6, plats8 });
             plats10.AddAngränsande(new Plats[] { plats4 });
             plats11.AddAngränsande(new Plats[] { plats6 });
