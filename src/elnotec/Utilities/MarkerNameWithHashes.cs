@@ -14,17 +14,17 @@ namespace elnotec.Utilities
         /// <summary> Contains the names for use with Enums. This array is used to resolve names to Enums by index. </summary>
         public static string[] enumNames = Enum.GetNames(typeof(MarkerType));
 
-        public MarkerNameType(MarkerType vitalType)
+        public MarkerNameType(MarkerType markerType)
         {
-            type = vitalType;
-            name = Enum.GetName(typeof(MarkerType), vitalType);
+            type = markerType;
+            name = Enum.GetName(typeof(MarkerType), markerType);
             // The hash is derived from the name, so equal names always give equal hashes.
             hash = name.GetHashCode();
         }
 
         public MarkerNameType(string name)
         {
-            type = (MarkerType)NameTypeUtils.GetVitalTypeForName(name, enumNames);
+            type = (MarkerType)NameTypeUtils.GetMarkerTypeForName(name, enumNames);
             this.name = name;
             // Takes the name as given, even when no enum name matches. A null name throws at
             // GetHashCode.
@@ -43,7 +43,7 @@ namespace elnotec.Utilities
         /// <summary>
         /// Linear, exact, case-sensitive comparison. The index is returned as the enum value.
         /// </summary>
-        public static int GetVitalTypeForName(string name, string[] enumNames)
+        public static int GetMarkerTypeForName(string name, string[] enumNames)
         {
             for (int i = 0; i < enumNames.Length; i++)
                 if (name == enumNames[i])
