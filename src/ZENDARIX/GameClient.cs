@@ -46,9 +46,7 @@ public class GameClient : MonoBehaviour, IOnEventCallback
     #region Raise event requests
     public void RequestDraw(int actorDrawing)
     {
-        int int0 = actorDrawing;
-
-        object[] content = new object[] { int0 };
+        object[] content = new object[] { actorDrawing };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.MasterClient };
         SendOptions sendOptions = new SendOptions { DeliveryMode = DeliveryMode.Reliable };
 
@@ -57,9 +55,7 @@ public class GameClient : MonoBehaviour, IOnEventCallback
 
     public void RequestEndTurn(int actorEnding)
     {
-        int int0 = actorEnding;
-
-        object[] content = new object[] { int0 };
+        object[] content = new object[] { actorEnding };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.MasterClient };
         SendOptions sendOptions = new SendOptions { DeliveryMode = DeliveryMode.Reliable };
 

@@ -169,11 +169,8 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
     public void SendDrawACard(int actorDrawing, Card cardDrawn)
     {
         bool success = true;   // success of operation
-        int int0 = actorDrawing;    // who is drawing the card_
-        int int1 = cardDrawn.UniqueID; // the uniqueID of the card being drawn
-        string string0 = cardDrawn.asset.GetAssetName(); // the name of the cardasset in the card being drawn
 
-        object[] parameters = new object[] { success, int0, int1, string0 };
+        object[] parameters = new object[] { success, actorDrawing, cardDrawn.UniqueID, cardDrawn.asset.GetAssetName() };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
         SendOptions sendOptions = new SendOptions { Reliability = true };
 
@@ -183,7 +180,6 @@ public class GameMaster : MonoBehaviour, IOnEventCallback
     private void SendDrawCardFailed(int actorDrawing)
     {
         bool success = false;  
-        int int0 = actorDrawing;
 
         object[] parameters = new object[] { success, actorDrawing };
         RaiseEventOptions options = new RaiseEventOptions { CachingOption = EventCaching.AddToRoomCache, Receivers = ReceiverGroup.All };
