@@ -119,8 +119,7 @@ namespace ZENDARIX
             //Card Attribut
             foreach (Attribute attr in card.Attributes.Keys)
             {                
-                // Attribute values are cast to int for display, so any fractional part is dropped.
-                SetAttribute(attr, (int) card.Attributes[attr]);
+                SetAttribute(attr, card.Attributes[attr]);
             }
 
            

@@ -116,9 +116,7 @@ void Awake()
             ExitGames.Client.Photon.Hashtable pr = pl.CustomProperties;
 
             // get and set kommunName
-            string kommunName = "";
-
-            kommunName = (string)pr[KOMMUN_CONST.PLAYER_KOMMUNNAME];
+            string kommunName = (string)pr[KOMMUN_CONST.PLAYER_KOMMUNNAME];
 
             if (kommunName == "" || kommunName == null)
                 kommunName = "Coolköping";

@@ -29,7 +29,7 @@ namespace ZENDARIX.UI
 
         void Drag()
         {
-            transform.position =  new Vector2(Input.mousePosition.x, Input.mousePosition.y); ;
+            transform.position =  new Vector2(Input.mousePosition.x, Input.mousePosition.y);
         }
 
         public override void OnPointerDown(PointerEventData eventData)
