@@ -180,8 +180,8 @@ namespace ZENDARIX
 
 			bool isPlayerReady;
 			// A missing key counts as not ready, so the first click sets ready.
-			if(playerProperties["playerReady"] != null){
-				isPlayerReady =  (bool)playerProperties["playerReady"];
+			if(playerProperties[KOMMUN_CONST.PLAYER_READY] != null){
+				isPlayerReady =  (bool)playerProperties[KOMMUN_CONST.PLAYER_READY];
 			}
 			else{
 				isPlayerReady = false;
@@ -191,8 +191,8 @@ namespace ZENDARIX
 			// Sends only these keys, which Photon merges with existing ones; currentAvatar needs a
 			// sprite or this throws.
 			Hashtable properties = new Hashtable() {
-						{ "playerReady", isPlayerReady },
-                        { "playerAvatar", currentAvatar.sprite.name }
+						{ KOMMUN_CONST.PLAYER_READY, isPlayerReady },
+                        { KOMMUN_CONST.PLAYER_AVATAR, currentAvatar.sprite.name }
             };
 			PhotonNetwork.LocalPlayer.SetCustomProperties(properties);
 
@@ -214,7 +214,7 @@ namespace ZENDARIX
 			Hashtable properties = new Hashtable();
 			// Every player's ready flag is cleared so the lobby requires a fresh ready round next
 			// time.
-			properties["playerReady"] = false;
+			properties[KOMMUN_CONST.PLAYER_READY] = false;
 			foreach(Player p in PhotonNetwork.PlayerList)
 			{
 				p.SetCustomProperties(properties);
@@ -234,8 +234,8 @@ namespace ZENDARIX
 				string newKommunName = BytKommunNamnInputField.text;
 
 				Hashtable playerProperties = new Hashtable();
-				playerProperties.Add("kommunName", newKommunName);
-				KommunNamnText.text = (string) playerProperties["kommunName"];
+				playerProperties.Add(KOMMUN_CONST.PLAYER_KOMMUNNAME, newKommunName);
+				KommunNamnText.text = (string) playerProperties[KOMMUN_CONST.PLAYER_KOMMUNNAME];
 				BytKommunNamnInputField.text = "";
 				BytKommunNamePopupPanel.SetActive(false);
 
@@ -350,13 +350,13 @@ namespace ZENDARIX
 			{
 				// A player who never pressed ready has no key and blocks the start like one who is
 				// not ready.
-				if(player.CustomProperties["playerReady"] == null)
+				if(player.CustomProperties[KOMMUN_CONST.PLAYER_READY] == null)
 				{
 					StartGameButton.SetActive(false);
 					return;
 				}
 
-				if(!(bool)player.CustomProperties["playerReady"])
+				if(!(bool)player.CustomProperties[KOMMUN_CONST.PLAYER_READY])
 				{
 					StartGameButton.SetActive(false);
 					return;
